@@ -277,13 +277,13 @@ namespace KNmPrgseBD
             {
                 p_data_out = ((object)(0));
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = ((object)(0));
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

@@ -53,6 +53,8 @@ namespace KNmPrgseBD.Tests
             Assert.Contains("rechazado", error);
             Login();
             Assert.Equal(new object[] { "ana" }, outData);
+            host.Close();
+            Assert.Equal(1, server.ProgramLogin(new object[] { "ana" }, out outData, out error));
         }
 
         [Fact]
