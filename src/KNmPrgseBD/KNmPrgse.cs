@@ -263,9 +263,8 @@ namespace KNmPrgseBD
             try
             {
                 g_data_in = p_data_in;
-                object[] pdata_in = (object[])p_data_in;
 
-                i_ret = com.ProgramLogin(pdata_in, out atemp_ret, out p_txtError);
+                i_ret = com.ProgramLogin((object[])p_data_in, out atemp_ret, out p_txtError);
                 p_data_out = atemp_ret;
                 return i_ret;
             }
@@ -275,13 +274,13 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                p_data_out = ((object)(0));
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 1;
             }
             catch (TimeoutException ex)
             {
-                p_data_out = ((object)(0));
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 1;
             }
@@ -377,10 +376,8 @@ namespace KNmPrgseBD
         {
             try
             {
-                object[] ArrPrograma = (object[])pArrPrograma;
-
                 object[] _pDataOUT;
-                com.BuscarPathProgramaArreglo(ArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
                 pDataOUT = _pDataOUT;
             }
             catch (FaultException ex)
@@ -404,9 +401,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                object[] AdataIN = (object[])pDataIN;
-                int retorno = com.GenerarRMT(AdataIN);
-                return retorno;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -429,8 +424,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                object[] AdataIN = (object[])pDataIN;
-                com.AsignaEmpresa(AdataIN);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -453,9 +447,8 @@ namespace KNmPrgseBD
         {
             try
             {
-                object[] AdataIN = (object[])pDataIN;
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL(AdataIN, out _pDataOUT, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
@@ -467,9 +460,8 @@ namespace KNmPrgseBD
             {
                 InicializaServer();
 
-                object[] AdataIN = (object[])pDataIN;
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL(AdataIN, out _pDataOUT, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
@@ -477,9 +469,8 @@ namespace KNmPrgseBD
             {
                 InicializaServer();
 
-                object[] AdataIN = (object[])pDataIN;
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL(AdataIN, out _pDataOUT, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
