@@ -13,7 +13,7 @@ namespace KNmPrgseBD
     [ProgId("KNmPrgseBD.KNmPrgse")]
     public class KNmPrgse: IKNmPrgse, IAppServer, IDisposable
     {
-        IBridgeServiceContract com;
+        IBridgeServiceContract channel;
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         object g_data_in;
@@ -36,7 +36,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                object oRespuesta = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object oRespuesta = channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 if (oRespuesta == null)
                 {
@@ -52,7 +52,7 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object oRespuesta = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object oRespuesta = channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 if (oRespuesta == null)
                 {
@@ -64,7 +64,7 @@ namespace KNmPrgseBD
             catch (TimeoutException)
             {
                 InicializaServer();
-                object oRespuesta = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object oRespuesta = channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 if (oRespuesta == null)
                 {
@@ -98,7 +98,7 @@ namespace KNmPrgseBD
 
             try
             {
-                object oRespuesta = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
+                object oRespuesta = channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
                 Params = "";
                 return oRespuesta;
             }
@@ -110,14 +110,14 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object oRespuesta = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
+                object oRespuesta = channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
                 Params = "";
                 return oRespuesta;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object oRespuesta = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
+                object oRespuesta = channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aoParams, ref OwnerData);
                 Params = "";
                 return oRespuesta;
             }
@@ -140,7 +140,7 @@ namespace KNmPrgseBD
             }
             try
             {
-                return com.AS_DataRequest(ProviderName, aoData);
+                return channel.AS_DataRequest(ProviderName, aoData);
             }
             catch (FaultException ex)
             {
@@ -149,7 +149,7 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, aoData);
+                return channel.AS_DataRequest(ProviderName, aoData);
             }
             catch (TimeoutException ex)
             {
@@ -164,7 +164,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                return com.AS_GetProviderNames();
+                return channel.AS_GetProviderNames();
             }
             catch (FaultException ex)
             {
@@ -173,7 +173,7 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetProviderNames();
+                return channel.AS_GetProviderNames();
             }
             catch (TimeoutException ex)
             {
@@ -188,7 +188,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException ex)
             {
@@ -197,7 +197,7 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -212,7 +212,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException ex)
             {
@@ -221,7 +221,7 @@ namespace KNmPrgseBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -236,7 +236,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                channel.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (FaultException ex)
             {
@@ -264,7 +264,7 @@ namespace KNmPrgseBD
             {
                 g_data_in = p_data_in;
 
-                i_ret = com.ProgramLogin((object[])p_data_in, out atemp_ret, out p_txtError);
+                i_ret = channel.ProgramLogin((object[])p_data_in, out atemp_ret, out p_txtError);
                 p_data_out = atemp_ret;
                 return i_ret;
             }
@@ -305,7 +305,7 @@ namespace KNmPrgseBD
             try
             {
                 object[] lpdata_out;
-                int lreturn = com.Generic(atemp_data, out lpdata_out);
+                int lreturn = channel.Generic(atemp_data, out lpdata_out);
                 pDataOUT = lpdata_out;
                 return lreturn;
             }
@@ -330,7 +330,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                return com.BuscarFechaServidor();
+                return channel.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -353,7 +353,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                com.ActualizarSalidas(pStCodProg);
+                channel.ActualizarSalidas(pStCodProg);
             }
             catch (FaultException ex)
             {
@@ -377,7 +377,7 @@ namespace KNmPrgseBD
             try
             {
                 object[] _pDataOUT;
-                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
+                channel.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
                 pDataOUT = _pDataOUT;
             }
             catch (FaultException ex)
@@ -401,7 +401,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                return com.GenerarRMT((object[])pDataIN);
+                return channel.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -424,7 +424,7 @@ namespace KNmPrgseBD
         {
             try
             {
-                com.AsignaEmpresa((object[])pDataIN);
+                channel.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -448,7 +448,7 @@ namespace KNmPrgseBD
             try
             {
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
+                int retorno = channel.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
@@ -461,7 +461,7 @@ namespace KNmPrgseBD
                 InicializaServer();
 
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
+                int retorno = channel.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
@@ -470,7 +470,7 @@ namespace KNmPrgseBD
                 InicializaServer();
 
                 object[] _pDataOUT;
-                int retorno = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
+                int retorno = channel.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return retorno;
             }
@@ -485,7 +485,7 @@ namespace KNmPrgseBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            com = new ServiceWrapper<IBridgeServiceContract>(valueA, valueB).Channel;
+            channel = new ServiceWrapper<IBridgeServiceContract>(valueA, valueB).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)
@@ -495,16 +495,16 @@ namespace KNmPrgseBD
 
         public void Dispose()
         {
-            if (com != null)
+            if (channel != null)
             {
-                if (((IClientChannel)com).State == CommunicationState.Faulted)
+                if (((IClientChannel)channel).State == CommunicationState.Faulted)
                 {
-                    ((IClientChannel)com).Abort();
+                    ((IClientChannel)channel).Abort();
 
                 }
                 else
                 {
-                    ((IClientChannel)com).Close();
+                    ((IClientChannel)channel).Close();
 
                 }
             }
