@@ -14,7 +14,7 @@ namespace KNmPrgseBD
     public class KNmPrgse: IKNmPrgse, IAppServer, IDisposable
     {
         IBridgeServiceContract channel;
-        string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         object g_data_in;
         object g_data_out;
@@ -153,7 +153,7 @@ namespace KNmPrgseBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -177,7 +177,7 @@ namespace KNmPrgseBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -201,7 +201,7 @@ namespace KNmPrgseBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -225,7 +225,7 @@ namespace KNmPrgseBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -248,7 +248,7 @@ namespace KNmPrgseBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -315,11 +315,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -338,11 +338,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -361,11 +361,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -386,11 +386,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -409,11 +409,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -432,11 +432,11 @@ namespace KNmPrgseBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
